@@ -1,0 +1,154 @@
+using DialogueEngine.Interfaces;
+using System.Xml;
+using DialogueEngine.View;
+
+namespace DialogueEngine.Objects
+{
+    /// <summary>
+    /// A line between two connectables. When the position is not absolute and an end is a moveable
+    /// shape, that end's stored position is an offset from the shape's position.
+    /// </summary>
+    public class Connector : Shape, IPersistable
+    {
+        public bool isPositionAbsolute;
+        public bool isLocking;
+        private Position posstart;
+        private Position posend;
+        private Position oldposstart;
+        private Position oldposend;
+
+        private IConnectable start;
+        private IConnectable end;
+
+        public Position PositionStart
+        {
+            get
+            {
+                if (!isPositionAbsolute && start is IMoveableShape)
+                    return ((IMoveableShape)start).Position + posstart;
+                else
+                    return posstart;
+            }
+            set
+            {
+                posstart = value;
+            }
+        }
+
+        public Position PositionEnd
+        {
+            get
+            {
+                if (!isPositionAbsolute && end is IMoveableShape)
+                    return ((IMoveableShape)end).Position + posend;
+                else
+                    return posend;
+            }
+            set
+            {
+                posend = value;
+            }
+        }
+
+        /// <summary>
+        /// The old end positions let the scene detect movement. This is compared with PositionStart
+        /// to decide whether OnMove is raised.
+        /// </summary>
+        public Position OldPositionStart
+        {
+            get
+            {
+                if (!isPositionAbsolute && start is IMoveableShape)
+                    return ((IMoveableShape)start).OldPosition + oldposstart;
+                else
+                    return posstart;
+            }
+            // These setters write the current position fields, not the old ones.
+            set
+            {
+                posstart = value;
+            }
+        }
+
+        public Position OldPositionEnd
+        {
+            get
+            {
+                // The end point is offset by the old start offset, oldposstart.
+                if (!isPositionAbsolute && end is IMoveableShape)
+                    return ((IMoveableShape)end).OldPosition + oldposstart;
+                else
+                    return posend;
+            }
+            set
+            {
+                posend = value;
+            }
+        }
+
+        public IConnectable Start
+        {
+            get { return start; }
+            set { start = value; }
+        }
+
+        public IConnectable End
+        {
+            get { return end; }
+            set { end = value; }
+        }
+
+        public Connector(IConnectable start, IConnectable end)
+        {
+            this.start = start;
+            this.end = end;
+            posstart = new Position();
+            posend = new Position();
+            oldposstart = new Position();
+            oldposend = new Position();
+
+            isPositionAbsolute = false;
+        }
+
+        public Connector(Position start, Position end)
+        {
+            posstart = start;
+            posend = end;
+            oldposstart = new Position();
+            oldposend = new Position();
+
+            isPositionAbsolute = false;
+        }
+
+        public Connector()
+        {
+            posstart = new Position();
+            posend = new Position();
+            posstart = new Position();
+            posend = new Position();
+            oldposstart = new Position();
+            oldposend = new Position();
+
+            isPositionAbsolute = false;
+        }
+
+        public override void Render(Renderer target, Matrix m)
+        {
+            // The line is drawn in scene coordinates from the resolved end points, so the matrix m
+            // is not applied to it.
+            target.DrawLine((int)PositionStart.X, (int)PositionStart.Y, (int)PositionEnd.X, (int)PositionEnd.Y, 3, 0, 0, 255, 128);
+        }
+
+        public virtual void FromXml(System.Xml.XmlNode node, SceneManager scenemanager, DialogueScene scene)
+        {
+            base.FromXml(node, scenemanager);
+        }
+                
+        public override XmlNode ToXml(XmlDocument doc)
+        {
+            XmlNode node=base.ToXml(doc);
+
+            return node;
+        }
+    }
+}
