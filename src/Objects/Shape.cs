@@ -6,7 +6,7 @@ using System.Linq;
 using DialogueEngine.View;
 using DialogueEngine.Interfaces;
 using System.Xml;
-using DialogueEngine.IO;
+using Rectangle = System.Drawing.Rectangle;
 namespace DialogueEngine.Objects
 {
 	/// <summary>
