@@ -101,8 +101,7 @@ public class DialogueDevice : Shape
         }
 
         /// <summary>
-        /// There are three buttons, indexed 0 to 2. The scene asks for buttons 1 to ButtonCount, so
-        /// button 3 always reads as up and never clicked.
+        /// There are three buttons, indexed 0 to 2, and the scene asks for each of them.
         /// </summary>
         public DialogueDevice()
         {

@@ -269,8 +269,8 @@ namespace DialogueEngine
 
 
             bool btnStateAnyButtonDown = false;
-            // Buttons are counted from 1 to ButtonCount, not from 0.
-            for (int bc = 1; bc <= wd.ButtonCount; bc++)
+            // Buttons are counted from 0 to ButtonCount - 1, as the device holds them.
+            for (int bc = 0; bc < wd.ButtonCount; bc++)
             {
 
                 // first check if its clicked...

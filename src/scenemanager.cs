@@ -184,7 +184,7 @@ namespace DialogueEngine
 
         public DialogueScene[] getAllScenes()
         {
-            return (DialogueScene[])rootScene.GetChildrenRecursive(rootScene.GetType()); 
+            return Array.ConvertAll(rootScene.GetChildrenRecursive(rootScene.GetType()), s => (DialogueScene)s);
         }
 
         protected void Init()
@@ -210,6 +210,7 @@ namespace DialogueEngine
             RegisterObject(new Dimension());
             RegisterObject(new DialogueScene());
             RegisterObject(new SceneSettings());
+            RegisterObject(new Connector());
 
             applicationstatics = new ArrayList();
             textures = new Hashtable();

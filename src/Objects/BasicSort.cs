@@ -48,7 +48,7 @@ namespace DialogueEngine.Objects
                         swap(lower, upper);
                 }
                 swap(start, upper);
-                QSort(start, upper - 1);
+                QSort(start, upper);
                 QSort(upper + 1, end);
             }
         }

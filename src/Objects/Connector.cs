@@ -139,16 +139,53 @@ namespace DialogueEngine.Objects
             target.DrawLine((int)PositionStart.X, (int)PositionStart.Y, (int)PositionEnd.X, (int)PositionEnd.Y, 3, 0, 0, 255, 128);
         }
 
+        /// <summary>
+        /// Reads what ToXml wrote and links Start and End again to the scene's shapes by their Ids.
+        /// </summary>
         public virtual void FromXml(System.Xml.XmlNode node, SceneManager scenemanager, DialogueScene scene)
         {
             base.FromXml(node, scenemanager);
+            if (node.Attributes["start"] != null)
+                start = scene.GetShapeById(node.Attributes["start"].Value);
+            if (node.Attributes["end"] != null)
+                end = scene.GetShapeById(node.Attributes["end"].Value);
+            if (node.Attributes["ispositionabsolute"] != null)
+                isPositionAbsolute = node.Attributes["ispositionabsolute"].Value == "true";
+            foreach (XmlNode n in node.ChildNodes)
+            {
+                if (n.Name == "positionstart" && n.FirstChild != null)
+                    posstart.FromXml(n.FirstChild, scenemanager);
+                if (n.Name == "positionend" && n.FirstChild != null)
+                    posend.FromXml(n.FirstChild, scenemanager);
+            }
         }
-                
+
+        /// <summary>
+        /// Adds the Ids of Start and End when they are set, the two stored end positions, each in
+        /// an element of its own so Shape.FromXml does not take it for the shape's position, and
+        /// isPositionAbsolute.
+        /// </summary>
         public override XmlNode ToXml(XmlDocument doc)
         {
-            XmlNode node=base.ToXml(doc);
-
+            XmlElement node = (XmlElement)base.ToXml(doc);
+            if (start != null)
+                node.SetAttribute("start", start.Id.ToString());
+            if (end != null)
+                node.SetAttribute("end", end.Id.ToString());
+            node.SetAttribute("ispositionabsolute", isPositionAbsolute ? "true" : "false");
+            node.AppendChild(doc.CreateElement("positionstart")).AppendChild(posstart.ToXml(doc));
+            node.AppendChild(doc.CreateElement("positionend")).AppendChild(posend.ToXml(doc));
             return node;
+        }
+
+        public override IPersistable Create()
+        {
+            return new Connector();
+        }
+
+        public override string DialogueObjectType
+        {
+            get { return "connector"; }
         }
     }
 }

@@ -7,7 +7,9 @@ namespace DialogueEngine.Objects {
         public override IPersistable Create() { return new Group(); }
         public override string DialogueObjectType { get { return "group"; } }
         public override void Render(Renderer target, Matrix m) {
-            // The red frame is drawn before the children, so they cover it.
+            // The group's own matrix is combined with the parent's, as in Shape.Render. The red
+            // frame is drawn before the children, so they cover it.
+            m = MyMatrix.Multiplied(m);
             target.DrawRect(m, (int)Dimension.Width, (int)Dimension.Height, 255, 0, 0, 100);
             target.DrawBox(m, (int)Dimension.Width, (int)Dimension.Height, 255, 0, 0, 100);
 

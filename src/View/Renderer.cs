@@ -616,7 +616,7 @@ namespace DialogueEngine.View
         }
 
         //Texture Region
-        private Rectangle region;
+        private Rectangle region = new Rectangle();
 
         /// <summary>
         /// Renders a Specific Texture Region

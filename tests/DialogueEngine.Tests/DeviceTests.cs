@@ -46,5 +46,13 @@ namespace DialogueEngine.Tests
             Assert.Null(shape.OwnerDevice);
             Assert.Null(device.Dragging);
         }
+
+        [Fact]
+        public void ButtonZeroClicksToo()
+        {
+            Frame(110, 110, 0, true);
+            Assert.Same(device, shape.OwnerDevice);
+            Assert.Same(shape, device.SelectedShape);
+        }
     }
 }
