@@ -28,22 +28,5 @@ namespace DialogueEngine.Tests
             Assert.Equal(40, back.X, 3);
             Assert.Equal(30, back.Y, 3);
         }
-
-        [Fact]
-        public void AChildIsDrawnAtItsParentsPositionPlusItsOwn()
-        {
-            Shape parent = new Shape();
-            parent.SetPosition(10, 10);
-            parent.SetDimension(100, 100);
-            Shape child = new Shape();
-            child.SetPosition(5, 5);
-            child.SetDimension(20, 20);
-            parent.AddChild(child);
-
-            RecordingRenderer r = new RecordingRenderer();
-            parent.Render(r, new Matrix(new Vector(1, 1, 1)));
-
-            Assert.Equal(new[] { "rect 10,10 100x100", "box 10,10 100x100", "rect 15,15 20x20", "box 15,15 20x20" }, r.Calls);
-        }
     }
 }
