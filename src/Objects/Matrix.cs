@@ -37,7 +37,7 @@ namespace DialogueEngine.Objects
         {
             double cos = Math.Cos(rotation);
             double sin = Math.Sin(rotation);
-            m = new double[4, 4];
+            Array.Clear(m, 0, m.Length);
             m[0, 0] = scale.X * cos;
             m[0, 1] = scale.X * sin;
             m[1, 0] = -scale.Y * sin;
