@@ -12,10 +12,7 @@ namespace DialogueEngine.Objects
 
         public Matrix(Vector scale)
         {
-            m[0, 0] = scale.X;
-            m[1, 1] = scale.Y;
-            m[2, 2] = scale.Z;
-            m[3, 3] = 1;
+            Update(0, new Position(), scale);
         }
 
         private Matrix()
