@@ -123,16 +123,16 @@ public class DialogueDevice : Shape
         }
 
         /// <summary>
-        /// A single copy is created and then added nr times, so every entry in the container refers
-        /// to the same vote object. If nr is zero or less, nothing is added.
+        /// A new copy is created for each of the nr votes added. If nr is zero or less, nothing is
+        /// added.
         /// </summary>
         public override void AddVote(IVoteObject ivob, int nr)
         {
             if (ivob != null)
             {
-                ivob = (IVoteObject)ivob.Create();
                 for (int i = 0; i < nr; i++)
                 {
+                    ivob = (IVoteObject)ivob.Create();
                     ivob.VoteOwner = this;
                     VoteContainer.AddVote(ivob);
                 }

@@ -45,10 +45,8 @@ namespace DialogueEngine
 
             try
             {
-                doc.Load(filepath + "\\" + filename);
-                // Assumes the file starts with an XML declaration, so the root element is the
-                // second child node.
-                rootnode = doc.ChildNodes[1];
+                doc.Load(filepath + "/" + filename);
+                rootnode = doc.DocumentElement;
             }
             catch (FileNotFoundException)
             {
@@ -63,12 +61,12 @@ namespace DialogueEngine
         }
 
         /// <summary>
-        /// Results, including misses, are cached per lowercased key, and only setValue updates that
-        /// cache.
+        /// Results, including misses, are cached per key, normalised as setValue does it, and only
+        /// setValue updates that cache.
         /// </summary>
         public bool Exists(string aKey)
         {
-            aKey = aKey.ToLower();
+            aKey = aKey.Replace(" ", "").ToLower();
             if (existingkeys[aKey] != null)
                 return (bool)existingkeys[aKey];
 

@@ -59,11 +59,11 @@ namespace DialogueEngine
         private Hashtable textures;
         public void AddTexture(RenderTexture texture, string name)
         {
-            // Replacing a name disposes the old texture first; the replacement's Name is not set
-            // in this branch.
+            // Replacing a name disposes the old texture first.
             if (textures[name] != null)
             {
                 DeleteTexture(name);
+                texture.Name = name;
                 textures[name] = texture;
             }
             else
@@ -74,8 +74,7 @@ namespace DialogueEngine
         }
 
         /// <summary>
-        /// Disposes the texture but leaves its entry in the table, so GetTexture can still return
-        /// the disposed object.
+        /// Disposes the texture and removes its entry from the table.
         /// </summary>
         public void DeleteTexture(string name)
         {
@@ -83,6 +82,7 @@ namespace DialogueEngine
             if (texture != null)
             {
                 texture.Dispose();
+                textures.Remove(name);
             }
         }
 
@@ -446,6 +446,8 @@ namespace DialogueEngine
             
             // Statics are detached first so they are not saved into or lost with the old tree.
             UnLinkStatics(ActiveScene);
+            DialogueScene oldroot = rootScene, oldactive = ActiveScene;
+            SceneSettings oldsettings = scenesettings;
 
             XmlDocument doc;
             doc = new XmlDocument();
@@ -482,6 +484,18 @@ namespace DialogueEngine
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                // A failed load puts back the old tree, settings and statics, then tells the caller.
+                UnLinkStatics(ActiveScene);
+                rootScene = oldroot;
+                scenesettings = oldsettings;
+                if (oldactive == null)
+                    activescene = null;
+                else
+                {
+                    ActiveScene = oldactive;
+                    AddStatics(ActiveScene);
+                }
+                throw;
             }
         }
 

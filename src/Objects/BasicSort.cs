@@ -80,18 +80,18 @@ namespace DialogueEngine.Objects
 
             for (int i = 0; i < Shapes.Length; i++)
             {
-                if (widthLimit < Shapes[i].Dimension.Width)
-                    widthLimit = Shapes[i].Dimension.Width;
-
                 if (i >= limit)
                 {
                     limit += limitstep;
                     modY = 0;
-                    // A new column starts 10 units to the right of the widest shape seen so far,
-                    // and that width includes the current shape.
+                    // A new column starts 10 units to the right of the widest shape in the column
+                    // before it.
                     modX = modX + 10 + widthLimit;
                     widthLimit = 0;
                 }
+
+                if (widthLimit < Shapes[i].Dimension.Width)
+                    widthLimit = Shapes[i].Dimension.Width;
 
                 Shapes[i].ToFront();
 

@@ -100,9 +100,10 @@ namespace DialogueEngine.Objects
 
         public override void FromXml(XmlNode node, SceneManager scenemanager)
         {
-            // Both the weight and the name attributes are required. If either is missing, the
-            // indexer returns null and this line throws.
-            this.VoteObjectName = node.Attributes["voteobjectname"].Value;
+            // The weight attribute is required. The name is left out when it was null, and the
+            // vote then keeps its empty name.
+            if (node.Attributes["voteobjectname"] != null)
+                this.VoteObjectName = node.Attributes["voteobjectname"].Value;
             this.VoteWeight = int.Parse(node.Attributes["weight"].Value);
         }
 

@@ -63,10 +63,9 @@ namespace DialogueEngine.Objects
                 else
                     return posstart;
             }
-            // These setters write the current position fields, not the old ones.
             set
             {
-                posstart = value;
+                oldposstart = value;
             }
         }
 
@@ -74,15 +73,14 @@ namespace DialogueEngine.Objects
         {
             get
             {
-                // The end point is offset by the old start offset, oldposstart.
                 if (!isPositionAbsolute && end is IMoveableShape)
-                    return ((IMoveableShape)end).OldPosition + oldposstart;
+                    return ((IMoveableShape)end).OldPosition + oldposend;
                 else
                     return posend;
             }
             set
             {
-                posend = value;
+                oldposend = value;
             }
         }
 

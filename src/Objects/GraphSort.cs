@@ -131,7 +131,7 @@ namespace DialogueEngine.Objects
                 if (maxValue[d] - minValue[d] > 0)
                 {
                     factor[d] = (axisMax[d] - axisMin[d]) / (maxValue[d] - minValue[d]);
-                    offset[d] = axisMin[d] - (int)(factor[d] * Math.Abs(minValue[d]));
+                    offset[d] = axisMin[d] - (int)(factor[d] * minValue[d]);
                 }
                 else
                 {
@@ -146,11 +146,9 @@ namespace DialogueEngine.Objects
             {
                 for (int j = 0; j < nrOfAxis; j++)
                 {
-                    // Weights are taken as absolute values here, but the offset above uses the
-                    // signed minimum, so the placement of negative weights depends on both.
-                    clipValues[j] = Math.Abs(
-                                        Shapes[i].getVoteWeightRecursivly((IVoteObject)voteAxis[j])
-                                    );
+                    // Weights keep their sign, like the minimum in the offset above, so the lowest
+                    // weight lands at the start of the axis and the highest at its far end.
+                    clipValues[j] = Shapes[i].getVoteWeightRecursivly((IVoteObject)voteAxis[j]);
                 }
 
                 // default values for undefined vectors for nrOfAxis <3

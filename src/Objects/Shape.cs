@@ -752,9 +752,9 @@ namespace DialogueEngine.Objects
 		/// <param name="newShape">The new shape to add as a child</param>
 		public void AddChild(Shape newShape)
 		{
-			// The shape is detached from its old parent first, so it leaves that parent's children
-			// and sibling list before being linked here.
-			if (newShape.Parent != null && newShape.Parent != this)
+			// The shape is detached from its parent first, this one included, so it leaves that
+			// parent's children and sibling list before being linked here.
+			if (newShape.Parent != null)
 				newShape.Parent.RemoveChild(newShape);
 			newShape.Parent = this;
 			// The new child goes in front of the current first child, so the newest child is drawn
@@ -1302,7 +1302,7 @@ namespace DialogueEngine.Objects
 			// copied.
 			Shape o = new Shape();
 			o.SetPosition(Position);
-			o.Dimension = Dimension;
+			o.Dimension = new Dimension(Dimension);
 			o.Text = text;
 			return o;
 		}
@@ -1352,11 +1352,11 @@ namespace DialogueEngine.Objects
 		{
 			if (ivob != null)
 			{
-				// One fresh instance is created and that same instance is added nr times. An nr of
-				// zero or less adds nothing.
-				ivob = (IVoteObject)ivob.Create();
+				// A fresh instance is created for each of the nr votes. An nr of zero or less adds
+				// nothing.
 				for (int i = 0; i < nr; i++)
 				{
+					ivob = (IVoteObject)ivob.Create();
 					ivob.Container = this;
 					this.VoteContainer.AddVote(ivob);
 				}
@@ -1538,14 +1538,15 @@ namespace DialogueEngine.Objects
 				// The scene manager's region is shared by every shape, so the union is done under
 				// its lock.
 				lock (SceneManager.InvalidateArea)
-					SceneManager.InvalidateArea.Union(InvalidateArea);
+					using (Region area = InvalidateArea)
+						SceneManager.InvalidateArea.Union(area);
 			}
 		}
 		public virtual bool MustRender
 		{
 			get
 			{
-				lock (InvalidateArea)
+				lock (SceneManager.InvalidateArea)
 				{
 					// Needs SceneManager to be set. It reports whether any part of the current
 					// rectangle lies in the accumulated redraw area.

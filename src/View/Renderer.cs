@@ -424,10 +424,11 @@ namespace DialogueEngine.View
         /// </summary>
         /// <returns></returns>
         public virtual RenderTexture Copy() {
-            // The copy carries only the filename and the creator. This constructor does not set R,
-            // G, B or A, so they stay at 0, and OffSet starts again at the origin. Color, name,
-            // region and rectangles set on this instance are not carried over.
-            return new RenderTexture(filename, mycreator);
+            // The copy carries every field, with an offset of its own so moving one does not move
+            // the other.
+            RenderTexture copy = (RenderTexture)MemberwiseClone();
+            copy.OffSet = new Position(offSet.X, offSet.Y, offSet.Z);
+            return copy;
         }
 
         //Texture Filename

@@ -33,6 +33,8 @@ namespace DialogueEngine.Tests
 
             Assert.Equal(new Position(100, 0), c.PositionStart);
             Assert.Equal(new Position(200, 0), c.PositionEnd);
+            c.OldPositionStart = new Position(5, 5);
+            Assert.Equal(new Position(100, 0), c.PositionStart);
             Assert.True(c.IsMarkedForValidation);
             Assert.Same(c, Assert.Single(a.getConnectors()));
             a.removeConnector(c);

@@ -30,8 +30,8 @@ namespace DialogueEngine.Tests
 
             Assert.Equal(new[] { "at 1", "at 2", "at 3" }, Array.ConvertAll(sort.Shapes, s => s.Text));
             // Columns of ceil(sqrt(3)) = 2, rows 30 apart; the next column starts 10 past the
-            // widest shape, the one that opens it included.
-            Assert.Equal(new[] { new Position(0, 30), new Position(0, 60), new Position(30, 30) }, targets);
+            // widest shape of the column before it.
+            Assert.Equal(new[] { new Position(0, 30), new Position(0, 60), new Position(20, 30) }, targets);
             Assert.Same(far, parent.GetFirstChildNode());
         }
         private static GraphSort Graph(float x, params IVoteObject[] axes)
@@ -62,6 +62,11 @@ namespace DialogueEngine.Tests
             // Two axes: Y spans 300 - 50 down to 0, heavier votes higher.
             Assert.Equal(new[] { new Position(0, 250), new Position(200, 125), new Position(400, 0) },
                 parent.Sort(Graph(0, new BasicVote(), new SpecialVote())));
+            // Weights of -10 to 0 span the same X range.
+            foreach (Shape s in parent.GetChildren())
+                s.AddVote(new BasicVote { VoteWeight = -10 });
+            Assert.Equal(new[] { new Position(0, 7), new Position(200, 7), new Position(400, 7) },
+                parent.Sort(Graph(0, new BasicVote())));
         }
 
         [Fact]

@@ -32,6 +32,15 @@ namespace DialogueEngine.Tests
             t.RenderRegion(new Rectangle(0, 0, 8, 8), new Rectangle(1, 2, 30, 40));
             Assert.Equal(30, t.GetWidth());
             Assert.Equal(40, t.GetHeight());
+
+            t.SetColor(1, 0.5f, 0, 0.25f);
+            t.Name = "card";
+            t.OffSet.Set(3, 4);
+            RenderTexture copy = t.Copy();
+            Assert.Equal(new float[] { 1, 0.5f, 0, 0.25f, 30 }, new[] { copy.R, copy.G, copy.B, copy.A, copy.GetWidth() });
+            Assert.Equal("card", copy.Name);
+            copy.OffSet.Set(0, 0);
+            Assert.Equal(new Position(3, 4), t.OffSet);
         }
         [Fact]
         public void ShapesVotesAndConnectorsDrawWhereTheirMatricesPlaceThem()
@@ -76,6 +85,7 @@ namespace DialogueEngine.Tests
             Assert.Equal("card", t.Name);
             Assert.Empty(r.Calls);
             Assert.Equal(new[] { "texture 4,5 30x20", "disposed" }, t.Calls);
+            Assert.Null(sm.GetTexture("card"));
         }
 
         [Fact]

@@ -51,6 +51,14 @@ namespace DialogueEngine.Tests
                 Assert.Same(l2, lc.End);
                 Assert.Equal(new Position(6, 7), lc.PositionEnd);
                 Assert.Equal(2, loaded.Settings.Get("round").IntValue);
+
+                Shape overlay = new Shape();
+                loaded.RegisterStaticElement(overlay);
+                loaded.AddStatics(loaded.ActiveScene);
+                DialogueScene active = loaded.ActiveScene;
+                Assert.ThrowsAny<IOException>(() => loaded.Load(file + ".missing"));
+                Assert.Same(active, loaded.ActiveScene);
+                Assert.Same(active, overlay.Parent);
             }
             finally
             {

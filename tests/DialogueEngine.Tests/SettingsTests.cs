@@ -42,7 +42,9 @@ namespace DialogueEngine.Tests
         {
             Persistor p = new Persistor(folder, "App");
             p.Encryptor = new Encryptor("phrase");
+            Assert.False(p.Exists("Start Up"));
             p.setValue("Start Up", "yes");
+            Assert.True(p.Exists("Start Up"));
             p.setIntValue("Width", 1024);
             p.setValue("Name", "not a number");
             p.SetEncValue("password", "secret");

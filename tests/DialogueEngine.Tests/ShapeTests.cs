@@ -64,6 +64,8 @@ namespace DialogueEngine.Tests
             Assert.Equal(a.Position, copy.Position);
             Assert.Equal("a", copy.Text);
             Assert.Equal(0, copy.ChildCount);
+            copy.SetDimension(1, 1);
+            Assert.Equal(20, a.Dimension.Width);
 
             parent.RemoveChild(a);
             Assert.Null(a.Parent);
