@@ -59,16 +59,15 @@ namespace DialogueEngine
         private Hashtable textures;
         public void AddTexture(RenderTexture texture, string name)
         {
+            texture.Name = name;
             // Replacing a name disposes the old texture first.
             if (textures[name] != null)
             {
                 DeleteTexture(name);
-                texture.Name = name;
                 textures[name] = texture;
             }
             else
             {
-                texture.Name = name;
                 textures.Add(name, texture);
             }
         }

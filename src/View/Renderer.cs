@@ -427,7 +427,7 @@ namespace DialogueEngine.View
             // The copy carries every field, with an offset of its own so moving one does not move
             // the other.
             RenderTexture copy = (RenderTexture)MemberwiseClone();
-            copy.OffSet = new Position(offSet.X, offSet.Y, offSet.Z);
+            copy.OffSet = new Position(offSet);
             return copy;
         }
 
