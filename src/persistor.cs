@@ -102,9 +102,9 @@ namespace DialogueEngine
                 newNode = doc.CreateNode(XmlNodeType.Element, "data", string.Empty);
             }
 
-            XmlNode xTortoiseStartEnabled = doc.CreateNode(XmlNodeType.Attribute, aKey, string.Empty);
-            xTortoiseStartEnabled.Value = aValue;
-            newNode.Attributes.SetNamedItem(xTortoiseStartEnabled);
+            XmlNode attribute = doc.CreateNode(XmlNodeType.Attribute, aKey, string.Empty);
+            attribute.Value = aValue;
+            newNode.Attributes.SetNamedItem(attribute);
 
             // Appending a node that is already in the tree moves it to the end, so an update never
             // duplicates it.
@@ -132,8 +132,8 @@ namespace DialogueEngine
             {
                 if (n.Name == "data")
                 {
-                    XmlAttribute retStr = n.Attributes[aKey];
-                    if (retStr != null)
+                    XmlAttribute attribute = n.Attributes[aKey];
+                    if (attribute != null)
                     {
                         return n;
                     }
@@ -152,10 +152,10 @@ namespace DialogueEngine
             {
                 if (n.Name == "data")
                 {
-                    XmlAttribute retStr = n.Attributes[aKey];
-                    if (retStr != null)
+                    XmlAttribute attribute = n.Attributes[aKey];
+                    if (attribute != null)
                     {
-                        return retStr.Value;
+                        return attribute.Value;
                     }
                 }
             }
