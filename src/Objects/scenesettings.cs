@@ -73,27 +73,27 @@ namespace DialogueEngine.Objects
 
         public XmlNode ToXml(XmlDocument doc)
         {
-            XmlElement ElementPOINT = doc.CreateElement(DialogueObjectType);
+            XmlElement element = doc.CreateElement(DialogueObjectType);
             // Hashtable order is not defined, so saved settings may come out in any order.
             foreach (string key in mysettings.Keys)
             {
                 Setting setting = (Setting)mysettings[key];
-                XmlNode state = doc.CreateNode(XmlNodeType.Element, "setting", string.Empty);
+                XmlNode settingnode = doc.CreateNode(XmlNodeType.Element, "setting", string.Empty);
                 XmlNode att;
 
                 att = doc.CreateNode(XmlNodeType.Attribute, "key", string.Empty);
                 att.Value = setting.Key;
-                state.Attributes.SetNamedItem(att);
+                settingnode.Attributes.SetNamedItem(att);
 
                 att = doc.CreateNode(XmlNodeType.Attribute, "value", string.Empty);
                 att.Value = setting.Value;
-                state.Attributes.SetNamedItem(att);
+                settingnode.Attributes.SetNamedItem(att);
 
 
-                ElementPOINT.AppendChild(state);
+                element.AppendChild(settingnode);
             }
 
-            return ElementPOINT;
+            return element;
         }
 
         public SceneManager SceneManager
@@ -104,8 +104,7 @@ namespace DialogueEngine.Objects
 
         public IPersistable Create()
         {
-            SceneSettings newobj = new SceneSettings();
-            return newobj;
+            return new SceneSettings();
         }
 
         public string DialogueObjectType
