@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -68,7 +67,7 @@ namespace DialogueEngine.Lib
             CryptoStream cs = new CryptoStream(ms, rm.CreateDecryptor(), CryptoStreamMode.Write);
             cs.Write(DecryptBuffer, 0, DecryptBuffer.Length);
             cs.Close();
-            return Encoding.UTF8.GetString(ms.ToArray(), 0, ms.ToArray().Count());
+            return Encoding.UTF8.GetString(ms.ToArray());
         }
 
         /// <summary>

@@ -18,8 +18,7 @@ namespace DialogueEngine.Objects
         {
             if (x is IVoteObject && y is IVoteObject)
             {
-                DateTime dty_a = ((IVoteObject)y).DateTimeVoteGiven;
-                return dty_a.Ticks.CompareTo(((IVoteObject)x).DateTimeVoteGiven.Ticks);
+                return ((IVoteObject)y).DateTimeVoteGiven.Ticks.CompareTo(((IVoteObject)x).DateTimeVoteGiven.Ticks);
             }
             return 0;
         }

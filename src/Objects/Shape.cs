@@ -1206,13 +1206,11 @@ namespace DialogueEngine.Objects
 			}
 			if (node.Attributes["id"] != null)
 			{
-				Guid id = new Guid();
 				try
 				{
 					// An unreadable id or created value is ignored, and the value set by the
 					// constructor is kept.
-					id = new Guid(node.Attributes["id"].Value);
-					this.Id = id;
+					this.Id = new Guid(node.Attributes["id"].Value);
 				}
 				catch { }
 			}
@@ -1220,7 +1218,6 @@ namespace DialogueEngine.Objects
 			// manager's factory from the element name, which ToXml writes as DialogueObjectType.
 			foreach (XmlNode n in node.ChildNodes)
 			{
-				IPersistable i = scenemanager.GetObject(n.Name);
 				if (n.Name == "text")
 				{
 					Text = n.InnerText;

@@ -47,8 +47,7 @@ namespace DialogueEngine.Objects
 
         public virtual Position[] Sort()
         {
-            Position[] retai = new Position[1];
-            return retai;
+            return new Position[1];
         }
     }
 }
