@@ -98,9 +98,8 @@ namespace DialogueEngine
             DateTimeCreated = DateTime.Now;
             DateTimeModified = DateTime.Now;
 
-            // Times are kept in milliseconds, because one tick is 100 ns and 10000 ticks make 1
-            // ms.
-            lastTime = DateTime.Now.Ticks / 10000;
+            // Times are kept in milliseconds.
+            lastTime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             elapsedTime = 0;
 
             Visible = false;
@@ -136,7 +135,7 @@ namespace DialogueEngine
 
         public void Step()
         {
-            currentTime = DateTime.Now.Ticks / 10000;
+            currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             deltaTime = currentTime - lastTime;
             elapsedTime += deltaTime;
             // validate all shapes

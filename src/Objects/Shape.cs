@@ -1188,10 +1188,10 @@ namespace DialogueEngine.Objects
 				try
 				{
 					created = Double.Parse(node.Attributes["created"].Value);
-					// 10e6 is 10,000,000, the number of 100-nanosecond ticks in a second. It
-					// undoes the whole-second count written by ToXml. For example, 86401 gives
-					// 864,010,000,000 ticks, which is one day and one second after 1970-01-01.
-					Created = new DateTime(1970, 1, 1, 0, 0, 0) + new TimeSpan((long)(created * 10e6));
+					// Multiplying by the ticks in a second undoes the whole-second count written
+					// by ToXml. For example, 86401 gives 864,010,000,000 ticks, which is one day
+					// and one second after 1970-01-01.
+					Created = new DateTime(1970, 1, 1, 0, 0, 0) + new TimeSpan((long)(created * TimeSpan.TicksPerSecond));
 				}
 				catch { }
 			}
