@@ -1499,8 +1499,8 @@ namespace DialogueEngine.Objects
 			}
 			else
 			{
-				target.DrawRect(m, (int)Dimension.Width, (int)Dimension.Height, (byte)255, (byte)0, (byte)255, (byte)128);
-				target.DrawBox(m, (int)Dimension.Width, (int)Dimension.Height, (byte)0, (byte)0, (byte)0, (byte)255);
+				target.DrawRect(m, (int)Dimension.Width, (int)Dimension.Height, 255, 0, 255, 128);
+				target.DrawBox(m, (int)Dimension.Width, (int)Dimension.Height, 0, 0, 0, 255);
 			}
 			// Children are drawn from the back of the node list to the front, so the front node is
 			// drawn last and appears on top. The combined matrix m places them relative to this

@@ -50,7 +50,7 @@ namespace DialogueEngine.View
             {
                 // Integer division rounds the half size down. Example: a width of 5 gives an
                 // offset of 2.
-                return new Position((float)(X + Width / 2), (float)(Y + Height / 2));
+                return new Position(X + Width / 2, Y + Height / 2);
             }
         }
 
