@@ -122,8 +122,6 @@ namespace DialogueEngine.Objects
         {
             posstart = new Position();
             posend = new Position();
-            posstart = new Position();
-            posend = new Position();
             oldposstart = new Position();
             oldposend = new Position();
 

@@ -1064,7 +1064,7 @@ namespace DialogueEngine.Objects
 		{
 			get
 			{
-				return mydestination; ;
+				return mydestination;
 			}
 			set { mydestination = value; }
 		}
@@ -1318,10 +1318,7 @@ namespace DialogueEngine.Objects
 			{
 				Shape s = (Shape)obj;
 				// Orders shapes by Order, ascending. Objects that aren't shapes compare as equal.
-				int res = Order - s.Order;
-				if (res == 0)
-					return res;
-				return res;
+				return Order - s.Order;
 			}
 			else
 				return 0;
