@@ -222,13 +222,13 @@ namespace DialogueEngine
         public List<Shape> GetMarkedForInvalidation()
         {
             Shape[] shapes = GetChildrenRecursive();
-            var tinv = from s in shapes where s.IsMarkedForValidation == true select s;
-            var tsend = tinv.ToList();
+            var marked = from s in shapes where s.IsMarkedForValidation == true select s;
+            var result = marked.ToList();
             foreach (Shape sh in devices)
             {
-                tsend.Add(sh);
+                result.Add(sh);
             }
-            return tsend;
+            return result;
         }
             /// <summary>
             /// Generates the device events for a shape and its children. The children are visited first; the first one that handles an event stops the chain.

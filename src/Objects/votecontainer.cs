@@ -30,7 +30,7 @@ namespace DialogueEngine.Objects
         /// </summary>
         public VoteContainer Clone()
         {
-            VoteContainer newvote = new VoteContainer();
+            VoteContainer newcontainer = new VoteContainer();
             foreach (Interfaces.IVoteObject aVote in GetVotes())
             {
                 Interfaces.IVoteObject newVoteObject = new BasicVote();
@@ -47,11 +47,11 @@ namespace DialogueEngine.Objects
                     aVote.VoteOwner.RemoveVote();
 
                     //give the vote to the new one
-                    newvote.AddVote(newVoteObject);
+                    newcontainer.AddVote(newVoteObject);
                 }
             }
 
-            return newvote;
+            return newcontainer;
         }
 
         public VoteContainer()
