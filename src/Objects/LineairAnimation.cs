@@ -50,9 +50,9 @@ namespace DialogueEngine.Objects {
 			
             // Logistic easing maps t from 0 to 1 onto -6..6, giving about 0.0025 at the start, 0.5
             // halfway and 0.9975 at the end, so motion eases in and out.
-            float FS = (float)(1 / (1 + Math.Pow(Math.E, -(t * 12 - 6))));
+            float eased = (float)(1 / (1 + Math.Pow(Math.E, -(t * 12 - 6))));
 
-			shape.SetPosition(startPosition + (stepPosition*FS));           
+			shape.SetPosition(startPosition + (stepPosition*eased));           
 			shape.MarkForValidation();
 			
             frames--;
